@@ -2,7 +2,6 @@ using System;
 using Autodesk.Windows;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
 using System.Windows;
 using Autodesk.AutoCAD.Runtime;
