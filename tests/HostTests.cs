@@ -84,5 +84,15 @@ namespace MPTRibbon.Tests
         {
             Assert.Equal("MPT Lite [MPTRibbonTab] (active)", LastRibbon(Type("RIBBON", "MPTLOADRIBBON", "MPTSHOWRIBBON", "RIBBON"))[0]);
         }
+
+        [Fact]
+        public void APressCancelsEachActiveCommandThenSendsTheScript()
+        {
+            string output = Type("RIBBON", "MPTLOADRIBBON", "CLICK MPTPECLICK", "LINE", "'ZOOM", "CLICK MPTWASHCLICK", "CLICK MPTCFGCLICK");
+
+            Assert.Contains("CLICK MPTPECLICK\nmscc_pedit \n", output);
+            Assert.Contains("CLICK MPTWASHCLICK\n*Cancel*\n*Cancel*\n(progn(setq mscc_w_t \"fw\")(princ)) mscc_wash \n", output);
+            Assert.Contains("CLICK MPTCFGCLICK\nmscc_mpt \n", output);
+        }
     }
 }

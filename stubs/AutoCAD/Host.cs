@@ -98,13 +98,15 @@ namespace AutoCAD
                 document.EndCommand(name);
                 PrintRibbon();
             }
+            else if (name == "CLICK")
+                Click(words.Length > 1 ? words[1].Trim() : "");
             else if (commands.TryGetValue(name, out method))
             {
                 method.Invoke(null, null);
                 document.EndCommand(name);
             }
             else
-                Console.WriteLine("Unknown command \"" + name + "\".");
+                document.ActiveCommands.Add(name);
         }
 
         /// <summary>
@@ -142,6 +144,18 @@ namespace AutoCAD
                             : item.Key.Id + " " + item.Key.Text + (item.Key.Image == null || item.Key.LargeImage == null ? " (no image)" : "")));
                 }
             }
+        }
+
+        /// <summary>Presses a button of an attached tab, as a click on the ribbon does.</summary>
+        private static void Click(string id)
+        {
+            RibbonButton button = ComponentManager.Ribbon == null ? null : ComponentManager.Ribbon.Tabs
+                .SelectMany(tab => tab.Panels).SelectMany(panel => Items(panel.Source.Items, 0))
+                .Select(item => item.Key as RibbonButton).FirstOrDefault(b => b != null && b.Id == id);
+            if (button == null)
+                Console.WriteLine("No such button: " + id);
+            else
+                button.CommandHandler.Execute(button);
         }
 
         /// <summary>The items with their depth; rows are flattened and row breaks left out.</summary>
