@@ -94,5 +94,15 @@ namespace MPTRibbon.Tests
             Assert.Contains("CLICK MPTWASHCLICK\n*Cancel*\n*Cancel*\n(progn(setq mscc_w_t \"fw\")(princ)) mscc_wash \n", output);
             Assert.Contains("CLICK MPTCFGCLICK\nmscc_mpt \n", output);
         }
+
+        [Fact]
+        public void ATabLoadedBeforeTheRibbonIsAttachedWhenRibbonEnds()
+        {
+            string[] inNewDrawing = LastRibbon(Type("MPTLOADRIBBON", "NEW", "RIBBON"));
+            string[] inFirstDrawing = LastRibbon(Type("MPTLOADRIBBON", "RIBBON"));
+
+            Assert.Equal(new[] { "MPT Lite [MPTRibbonTab]" }, inNewDrawing.Where(l => !l.StartsWith(" ")));
+            Assert.Equal(inNewDrawing, inFirstDrawing);
+        }
     }
 }

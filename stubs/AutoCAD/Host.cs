@@ -98,6 +98,8 @@ namespace AutoCAD
                 document.EndCommand(name);
                 PrintRibbon();
             }
+            else if (name == "NEW")
+                Console.WriteLine(Application.DocumentManager.Add().Name);
             else if (name == "CLICK")
                 Click(words.Length > 1 ? words[1].Trim() : "");
             else if (commands.TryGetValue(name, out method))
