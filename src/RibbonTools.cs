@@ -96,7 +96,7 @@ namespace MPTRibbon
         public static RibbonPanel HasPanel(RibbonTab tab, string name)
         {
             foreach (RibbonPanel panel in tab.Panels)
-                if (panel.Source.Name == name)
+                if (panel.Source.Title == name)
                     return panel;
 
             return null;

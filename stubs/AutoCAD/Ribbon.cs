@@ -54,8 +54,6 @@ namespace Autodesk.Windows
 
         public string Title { get; set; }
 
-        public string Name { get; set; }
-
         public List<RibbonItem> Items { get { return items; } }
     }
 
