@@ -135,9 +135,12 @@ namespace System.Windows.Media.Imaging
             Stream resources = assembly == null ? null : assembly.GetManifestResourceStream(assemblyName + ".g.resources");
             if (resources != null)
                 using (ResourceReader reader = new ResourceReader(resources))
-                    foreach (DictionaryEntry entry in reader)
+                {
+                    IDictionaryEnumerator entry = reader.GetEnumerator();
+                    while (bytes == null && entry.MoveNext())
                         if ((string)entry.Key == part)
                             bytes = ReadAll((Stream)entry.Value);
+                }
             if (bytes == null)
                 throw new IOException("Cannot locate resource '" + part + "'.");
         }
