@@ -37,10 +37,10 @@ namespace MPTRibbon
             FileVersionInfo verInfo = FileVersionInfo.GetVersionInfo(thisAssem.Location);
 
             // Display a welcome message
-            Autodesk.AutoCAD.EditorInput.Editor ed = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor;
-            // Assumes an active document exists at load time; MdiActiveDocument is dereferenced
-            // directly.
-            ed.WriteMessage("\n" + title + " " + verInfo.FileVersion + " Loaded\nCommand: MPTShowRibbon\n");
+            Autodesk.AutoCAD.ApplicationServices.Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            // No drawing may be open at load time; the banner is then skipped.
+            if (doc != null)
+                doc.Editor.WriteMessage("\n" + title + " " + verInfo.FileVersion + " Loaded\nCommand: MPTShowRibbon\n");
 
             // Save program location for later use
             ProgramLocation = System.IO.Path.GetDirectoryName(thisAssem.Location);

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace MPTRibbon.Tests
 {
+    [Collection("Ribbon")]
     public class RibbonToolsTests
     {
         [Fact]
