@@ -146,7 +146,8 @@ namespace MPTRibbon
             {
                 // A missing icon only breaks into an attached debugger; the button is still
                 // created without images.
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
             }
 
             button.Orientation = orientation;
