@@ -25,12 +25,16 @@ namespace MPTRibbon
             Autodesk.AutoCAD.ApplicationServices.Document acDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Autodesk.AutoCAD.EditorInput.Editor ed = acDoc.Editor;
 
-            // The match ignores case. Any other mode keeps the full title and tool set, unless an
-            // earlier call already switched to lite, since these statics are never reset.
+            // The match ignores case. Any other mode gives the full title and tool set.
             if (string.Compare(mode, "lite", true) == 0)
             {
                 title = "MPT Lite";
                 isLite = true;
+            }
+            else
+            {
+                title = "MPT";
+                isLite = false;
             }
 
             RibbonTools ribbon = new RibbonTools(title, "MPTRibbonTab");
