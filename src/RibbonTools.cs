@@ -116,13 +116,13 @@ namespace MPTRibbon
 
         public RibbonPanel AddPanel(string name)
         {
-            RibbonPanelSource boxOptionsPanelSource = new RibbonPanelSource();
-            boxOptionsPanelSource.Title = name;
-            RibbonPanel boxOptionsPanel = new RibbonPanel();
-            boxOptionsPanel.Source = boxOptionsPanelSource;
-            tab.Panels.Add(boxOptionsPanel);
+            RibbonPanelSource panelSource = new RibbonPanelSource();
+            panelSource.Title = name;
+            RibbonPanel panel = new RibbonPanel();
+            panel.Source = panelSource;
+            tab.Panels.Add(panel);
 
-            return boxOptionsPanel;
+            return panel;
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace MPTRibbon
             {
                 // Creating the instance makes the icon assembly load before its pack URIs are
                 // resolved.
-                MPTRibbonIcons.RibbonIcons bme = new MPTRibbonIcons.RibbonIcons();
+                new MPTRibbonIcons.RibbonIcons();
                 button.LargeImage = new BitmapImage(new System.Uri(string.Format("pack://application:,,,/MPTRibbonIcons;component/icons/{0}24.png", image)));
                 button.Image = new BitmapImage(new System.Uri(string.Format("pack://application:,,,/MPTRibbonIcons;component/icons/{0}16.png", image)));
             }
