@@ -202,10 +202,7 @@ namespace MPTRibbon
             Document acDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             Autodesk.AutoCAD.EditorInput.Editor ed = acDoc.Editor;
 
-            ResultBuffer rb;
-            TypedValue[] tmparr = new TypedValue[] {
-            new TypedValue((int) LispDataType.Nil)};
-            rb = new ResultBuffer(tmparr);
+            ResultBuffer rb = new ResultBuffer(new TypedValue((int) LispDataType.Nil));
 
             string argmsg = "\nInvalid number of arguments, expects 1";
             Array allargs;
